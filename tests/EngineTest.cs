@@ -1,4 +1,6 @@
+using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -8,20 +10,53 @@ using Xunit;
 /// </summary>
 public abstract class EngineTest
 {
+    /// <summary>The scene that the last load brought, if any.</summary>
+    protected string loaded;
+
     protected EngineTest()
     {
         Host.Reset();
-        Random.InitState(7);
+        UnityEngine.Random.InitState(7);
         ScoreCounter.Manager = null;
         ScoreCounter.P1Ship = ScoreCounter.P2Ship = null;
         ScoreCounter.Score.p1Score = ScoreCounter.Score.p2Score = 0;
         ScoreCounter.MaxScore = 5;
         ScoreCounter.Camera = null;
+        SceneManager.sceneLoaded += (scene, mode) => loaded = scene.name;
     }
 
     /// <summary>Runs frames of 1/60 s for the given time.</summary>
     protected static void Run(float seconds)
     {
-        for (float t = 0; t < seconds; t += 1f / 60) Host.Frame();
+        for (int i = 0, n = (int)Math.Round(seconds * 60); i < n; i++) Host.Frame();
     }
+
+    /// <summary>An object built as a scene load does: inactive, fields filled, then activated.</summary>
+    protected static T Make<T>(Action<T> fill = null) where T : Component, new()
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        fill?.Invoke(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    protected static Ship NewShip(float red)
+    {
+        var ship = ScriptableObject.CreateInstance<Ship>();
+        ship.signatureColor = new Color(red, 0, 0);
+        ship.signatureSprite = new Sprite();
+        ship.overrideController = new AnimatorOverrideController();
+        return ship;
+    }
+
+    protected static Gradient Fade(Color from, Color to)
+    {
+        var g = new Gradient();
+        g.SetKeys(new[] { new GradientColorKey(from, 0), new GradientColorKey(to, 1) }, new[] { new GradientAlphaKey(from.a, 0), new GradientAlphaKey(to.a, 1) });
+        return g;
+    }
+
+    protected static bool Plays(Component c, string state) => c.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
 }
