@@ -42,21 +42,9 @@ public abstract class EngineTest
         return c;
     }
 
-    protected static Ship NewShip(float red)
-    {
-        var ship = ScriptableObject.CreateInstance<Ship>();
-        ship.signatureColor = new Color(red, 0, 0);
-        ship.signatureSprite = new Sprite();
-        ship.overrideController = new AnimatorOverrideController();
-        return ship;
-    }
+    protected static Ship NewShip(float red) => Round.NewShip(new Color(red, 0, 0));
 
-    protected static Gradient Fade(Color from, Color to)
-    {
-        var g = new Gradient();
-        g.SetKeys(new[] { new GradientColorKey(from, 0), new GradientColorKey(to, 1) }, new[] { new GradientAlphaKey(from.a, 0), new GradientAlphaKey(to.a, 1) });
-        return g;
-    }
+    protected static Gradient Fade(Color from, Color to) => Round.Fade(from, to);
 
     protected static bool Plays(Component c, string state) => c.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
 }

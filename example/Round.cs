@@ -1,3 +1,4 @@
+// Part of the start (see README.md): the round's scene that the engine would load.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -26,7 +27,7 @@ public class Round
         return g;
     }
 
-    static Ship NewShip(Color color)
+    public static Ship NewShip(Color color)
     {
         var ship = ScriptableObject.CreateInstance<Ship>();
         ship.signatureColor = color;
@@ -35,10 +36,10 @@ public class Round
         return ship;
     }
 
-    static Gradient Fade(Color from, Color to)
+    public static Gradient Fade(Color from, Color to)
     {
         var g = new Gradient();
-        g.SetKeys(new[] { new GradientColorKey(from, 0), new GradientColorKey(to, 1) }, new[] { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) });
+        g.SetKeys(new[] { new GradientColorKey(from, 0), new GradientColorKey(to, 1) }, new[] { new GradientAlphaKey(from.a, 0), new GradientAlphaKey(to.a, 1) });
         return g;
     }
 
