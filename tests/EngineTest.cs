@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -46,5 +47,67 @@ public abstract class EngineTest
 
     protected static Gradient Fade(Color from, Color to) => Round.Fade(from, to);
 
+    protected static GameObject Find(string name) => GameObject.Find(name);
+
+    /// <summary>Every active object of that name.</summary>
+    protected static List<GameObject> All(string name)
+    {
+        var all = new List<GameObject>();
+        for (GameObject g; (g = Find(name)) != null; g.name += "#") all.Add(g);
+        all.ForEach(g => g.name = name);
+        return all;
+    }
+
     protected static bool Plays(Component c, string state) => c.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
+}
+
+/// <summary>A test on a round's scene, as the example builds it.</summary>
+public abstract class RoundTest : EngineTest
+{
+    protected readonly Round round;
+
+    protected RoundTest() => round = Round.Build("Ice_1");
+
+    /// <summary>Runs the camera intro, after which the fight starts.</summary>
+    protected static void Fight() => Run(3.6f);
+
+    /// <summary>A prefab with a body and a small collider.</summary>
+    protected static GameObject Prefab(string name, float radius = 0.1f)
+    {
+        var prefab = Host.Prefab(name);
+        prefab.AddComponent<Rigidbody2D>();
+        prefab.AddComponent<CircleCollider2D>().radius = radius;
+        return prefab;
+    }
+
+    /// <summary>A special shot's prefab: a body, a collider and its Shotby.</summary>
+    protected static GameObject Shot(string name, float ignoreFor = 1, float knockback = 0)
+    {
+        var prefab = Prefab(name);
+        var by = prefab.AddComponent<Shotby>();
+        by.IgnoreFor = ignoreFor;
+        by.Knockback = knockback;
+        return prefab;
+    }
+
+    /// <summary>The ship picks up the shot and fires it; returns the shot's copy.</summary>
+    protected static GameObject Fire(ExpMoveScript ship, GameObject shot)
+    {
+        ship.AlternativeBullet = shot;
+        return Press(ship, shot.name + "(Clone)");
+    }
+
+    /// <summary>The ship's fire key for one frame, even when it is stopped; returns the new object of that name.</summary>
+    protected static GameObject Press(ExpMoveScript ship, string spawned = "Bullet(Clone)")
+    {
+        bool active = ship.Active;
+        ship.Active = true;
+        Host.Keys(ship.Shoopt);
+        Host.Frame();
+        Host.Keys();
+        ship.Active = active;
+        var shot = Find(spawned);
+        shot.name += " fired";
+        return shot;
+    }
 }

@@ -1,17 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-public class RoundTests : EngineTest
+public class RoundTests : RoundTest
 {
-    readonly Round round;
-
-    public RoundTests() => round = Round.Build("Ice_1");
-
-    /// <summary>Runs the camera intro, after which the fight starts.</summary>
-    void Fight() => Run(3.6f);
-
-    static GameObject Find(string name) => GameObject.Find(name);
-
     [Fact]
     public void SceneManaHidesTheButtonsPlaysTheIntroThenEndsTheBattleOnce3sAfterAShipIsGone()
     {
@@ -186,10 +177,7 @@ public class RoundTests : EngineTest
     public void ABulletThatReachesTheOtherShipHitsIt_OneThatMeetsAPlainColliderJustExplodes()
     {
         Fight();
-        Host.Keys(KeyCode.W);
-        Host.Frame();
-        Host.Keys();
-        var bullet = Find("Bullet(Clone)");
+        var bullet = Press(round.P1);
         Run(3);
         Assert.True(bullet == null);
         Assert.True(round.P2.Inferior);
@@ -198,10 +186,7 @@ public class RoundTests : EngineTest
         var wall = new GameObject("Wall");
         wall.AddComponent<CircleCollider2D>();
         wall.transform.position = round.P1.transform.position + round.P1.transform.up * 1.5f;
-        Host.Keys(KeyCode.W);
-        Host.Frame();
-        Host.Keys();
-        bullet = Find("Bullet(Clone)");
+        bullet = Press(round.P1);
         Run(0.6f);
         Assert.True(bullet == null);
         Assert.True(wall != null && round.P2 != null);

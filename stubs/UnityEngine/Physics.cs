@@ -140,7 +140,7 @@ namespace UnityEngine
             {
                 Vector2 m = origin - c.Center;
                 float r = c.Radius, b = Vector2.Dot(m, d), disc = b * b - (m.sqrMagnitude - r * r);
-                if (m.sqrMagnitude < r * r || disc < 0) continue;
+                if (m.sqrMagnitude <= r * r || disc < 0) continue;
                 float t = -b - Mathf.Sqrt(disc);
                 if (t < 0 || t > distance) continue;
                 distance = t;
