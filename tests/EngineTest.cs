@@ -71,6 +71,16 @@ public abstract class RoundTest : EngineTest
     /// <summary>Runs the camera intro, after which the fight starts.</summary>
     protected static void Fight() => Run(3.6f);
 
+    /// <summary>The ships stand still and take no input.</summary>
+    protected static void Stop(params ExpMoveScript[] ships)
+    {
+        foreach (var ship in ships)
+        {
+            ship.Active = false;
+            ship.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        }
+    }
+
     /// <summary>A prefab with a body and a small collider.</summary>
     protected static GameObject Prefab(string name, float radius = 0.1f)
     {

@@ -75,8 +75,7 @@ public class LevelsTests : RoundTest
     public void AThunderArcChargesTwoCrystalsThenItsLineDamagesWhatTheRayHits()
     {
         Fight();
-        round.P2.Active = false;
-        round.P2.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        Stop(round.P2);
         round.P2.transform.position = new Vector3(0, 3);
         var arc = Make<ThunderArc>(a =>
         {

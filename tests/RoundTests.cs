@@ -256,11 +256,7 @@ public class RoundTests : RoundTest
     {
         var camera = round.Camera.GetComponent<Camera>();
         Fight();
-        foreach (var ship in new[] { round.P1, round.P2 })
-        {
-            ship.Active = false;
-            ship.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-        }
+        Stop(round.P1, round.P2);
         round.P1.transform.position = new Vector3(-2, 1);
         round.P2.transform.position = new Vector3(6, 1);
         Run(12);

@@ -18,15 +18,6 @@ public class SpecialShotsTests : RoundTest
         return shot;
     }
 
-    void Stop(params ExpMoveScript[] ships)
-    {
-        foreach (var ship in ships)
-        {
-            ship.Active = false;
-            ship.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-        }
-    }
-
     [Fact]
     public void ACollectablePulsesAndGivesTheShipThatTouchesItItsShot()
     {
