@@ -118,10 +118,10 @@ public class SpaceSwitch : MonoBehaviour
                 arrow1Collider[i].transform.parent = null;
                 if (arrow1Collider[i].GetComponent<Rigidbody2D>().bodyType == RigidbodyType2D.Dynamic)
                 {
-                    // After the swap, arrow2 holds rot1 and arrow1 holds rot2. With rot1 30° and
-                    // rot2 100°, the velocity turns by −70°. A body in both circles gets this turn
-                    // and then its inverse.
-                    arrow1Collider[i].GetComponent<Rigidbody2D>().velocity = (arrow2.rotation * Quaternion.Inverse(arrow1.rotation) * arrow1Collider[i].GetComponent<Rigidbody2D>().velocity);
+                    // The velocity turns with the body, from rot1 to rot2. With rot1 30° and
+                    // rot2 100°, it turns by 70°. A body in both circles gets this turn and then
+                    // its inverse.
+                    arrow1Collider[i].GetComponent<Rigidbody2D>().velocity = (rot2 * Quaternion.Inverse(rot1) * arrow1Collider[i].GetComponent<Rigidbody2D>().velocity);
                 }
             }
         }
@@ -132,7 +132,7 @@ public class SpaceSwitch : MonoBehaviour
                 arrow2Collider[i].transform.parent = null;
                 if (arrow2Collider[i].GetComponent<Rigidbody2D>().bodyType == RigidbodyType2D.Dynamic)
                 {
-                    arrow2Collider[i].GetComponent<Rigidbody2D>().velocity = (arrow1.rotation * Quaternion.Inverse(arrow2.rotation) * arrow2Collider[i].GetComponent<Rigidbody2D>().velocity);
+                    arrow2Collider[i].GetComponent<Rigidbody2D>().velocity = (rot1 * Quaternion.Inverse(rot2) * arrow2Collider[i].GetComponent<Rigidbody2D>().velocity);
                 }
             }
         }

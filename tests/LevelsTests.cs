@@ -128,7 +128,6 @@ public class LevelsTests : RoundTest
         Assert.All(portals, p => Assert.Same(arrow, p.GetComponent<SpriteRenderer>().sprite));
         Transform one = portals[0].transform, two = portals[1].transform;
         Vector3 at1 = one.position, at2 = two.position;
-        Quaternion turn = one.rotation * Quaternion.Inverse(two.rotation);
         foreach (var (ship, at) in new[] { (round.P1, at1), (round.P2, at2) })
         {
             ship.Active = false;
@@ -136,13 +135,14 @@ public class LevelsTests : RoundTest
             ship.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0.1f);
             ship.transform.position = at;
         }
+        Vector3 toNose = Quaternion.Inverse(round.P1.transform.rotation) * new Vector3(0, 0.1f);
         Run(0.7f);
         Assert.Equal(at2.x, round.P1.transform.position.x, 0.1);
         Assert.Equal(at2.y, round.P1.transform.position.y, 0.1);
         Assert.Equal(at1.x, round.P2.transform.position.x, 0.1);
-        Vector3 turned = turn * new Vector3(0, 0.1f);
-        Assert.Equal(turned.x, round.P1.GetComponent<Rigidbody2D>().velocity.x, 3);
-        Assert.Equal(turned.y, round.P1.GetComponent<Rigidbody2D>().velocity.y, 3);
+        Vector3 after = Quaternion.Inverse(round.P1.transform.rotation) * round.P1.GetComponent<Rigidbody2D>().velocity;
+        Assert.Equal(toNose.x, after.x, 3);
+        Assert.Equal(toNose.y, after.y, 3);
         Assert.Null(round.P1.transform.parent);
         Run(0.3f);
         Assert.True(one == null && two == null);
