@@ -29,7 +29,7 @@ public class MeterRandomiser : MonoBehaviour {
         {
             if (i != line.positionCount - 1)
             {
-                line.SetPosition(i + 1, new Vector3(i, line.GetPosition(i).y, 0));
+                line.SetPosition(i + 1, new Vector3(i + 1, line.GetPosition(i).y, 0));
             }
         }
 

@@ -110,10 +110,11 @@ public class EffectsTests : EngineTest
         {
             float before = meter.line.GetPosition(0).y;
             Host.Frame(0.02f);
-            Assert.Equal(new Vector3(0, before), meter.line.GetPosition(1));
+            Assert.Equal(new Vector3(1, before), meter.line.GetPosition(1));
             float noise = meter.line.GetPosition(0).y / 2 + 0.5f;
             for (int i = 0; i < 3; i++) Assert.Equal(noise >= i / 2f, meter.segments[i].enabled);
         }
+        for (int k = 0; k < 4; k++) Assert.Equal(k, meter.line.GetPosition(k).x);
     }
 
     [Fact]
