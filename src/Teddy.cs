@@ -46,6 +46,8 @@ public class Teddy : MonoBehaviour
 
     public void RepeatTutorial()
     {
+        StopCoroutine(TT);
+        StopCoroutine(skipC);
         TT = ThoughtTranslator(startText[0], 0);
         StartCoroutine(TT);
     }

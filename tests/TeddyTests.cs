@@ -57,12 +57,17 @@ public class TeddyTests : EngineTest
     [Fact]
     public void RepeatTutorialStartsOverAndCloseTedStoresTheTutorial()
     {
-        var ted = NewTeddy("/N Hi", "Bye");
+        var ted = NewTeddy("/N Hello", "Bye");
         Run(0.2f);
-        Assert.Equal("Hi", ted.tedsTalk.text);
+        Assert.Equal("Hello", ted.tedsTalk.text);
         ted.RepeatTutorial();
         Host.Frame();
         Assert.Equal("H", ted.tedsTalk.text);
+        Tap();
+        Assert.Equal("Hello", ted.tedsTalk.text);
+        Tap();
+        Run(0.2f);
+        Assert.Equal("Bye", ted.tedsTalk.text);
         Assert.Equal(0, PlayerPrefs.GetInt("Tutorial", 0));
         ted.CloseTed();
         Assert.False(ted.gameObject.activeSelf);
