@@ -41,6 +41,8 @@ public class BouncyShot : MonoBehaviour
             dam = null;
             GetComponent<SpriteRenderer>().enabled = false;
             GetComponent<Collider2D>().enabled = false;
+            // Shotby would turn the collider back on.
+            GetComponent<Shotby>().enabled = false;
             // A static body no longer moves or responds to forces.
             GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
         }

@@ -307,6 +307,9 @@ public class SpecialShotsTests : RoundTest
         Assert.False(shot.GetComponent<SpriteRenderer>().enabled);
         Assert.Equal(RigidbodyType2D.Static, shot.GetComponent<Rigidbody2D>().bodyType);
         Assert.Equal(Vector2.zero, shot.GetComponent<Rigidbody2D>().velocity);
+        round.P1.transform.position = shot.transform.position;
+        Run(0.3f);
+        Assert.False(round.P1.Inferior);
     }
 
     [Fact]
