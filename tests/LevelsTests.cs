@@ -257,13 +257,14 @@ public class LevelObjectsTests : EngineTest
     [Fact]
     public void MaterialFactoryBuildsOneMaterialAShaderRefusesAnUnknownOneAndDisposesThemAll()
     {
+        Host.Shaders("Hidden/Post FX/Blur", "Hidden/Post FX/Fog");
         var factory = new MaterialFactory();
         Material blur = factory.Get("Hidden/Post FX/Blur");
         Assert.Same(blur, factory.Get("Hidden/Post FX/Blur"));
         Assert.Equal("PostFX - Blur", blur.name);
         Assert.Equal(HideFlags.DontSave, blur.hideFlags);
         Assert.NotSame(blur, factory.Get("Hidden/Post FX/Fog"));
-        Assert.Throws<ArgumentException>(() => factory.Get(""));
+        Assert.Throws<ArgumentException>(() => factory.Get("Hidden/Post FX/No Such Shader"));
 
         factory.Dispose();
         Host.Frame();

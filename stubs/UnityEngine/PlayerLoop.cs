@@ -144,7 +144,8 @@ namespace UnityEngine
 
     /// <summary>
     /// Host-only members, not the engine's API: what the engine's player does and the example and the
-    /// tests call to drive it (start, frames, input, prefabs, a test's ad, reset between tests).
+    /// tests call to drive it (start, frames, input, prefabs, the build's shaders, a test's ad, reset
+    /// between tests).
     /// </summary>
     public static class Host
     {
@@ -170,6 +171,9 @@ namespace UnityEngine
 
         /// <summary>An asset outside the scene: its scripts never run, its copies are scene objects.</summary>
         public static GameObject Prefab(string name) => new GameObject(name) { prefab = true };
+
+        /// <summary>The shaders that the build holds, which Shader.Find finds.</summary>
+        public static void Shaders(params string[] names) => Shader.built.UnionWith(names);
 
         /// <summary>For a test's own call only: an ad is ready to show.</summary>
         public static void MarkAdReady() => Advertisement.ready = true;
@@ -415,6 +419,7 @@ namespace UnityEngine
             Physics2D.Reset();
             PlayerPrefs.values.Clear();
             Advertisement.ready = false;
+            Shader.built.Clear();
             SceneManager.Reset();
         }
     }

@@ -123,8 +123,10 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
 
-        // Any named shader is found here; there is none for a null or empty name.
-        public static Shader Find(string name) => string.IsNullOrEmpty(name) ? null : new Shader { name = name };
+        internal static readonly HashSet<string> built = new HashSet<string>();
+
+        // Only a shader that the host declared as one of the build's is found.
+        public static Shader Find(string name) => name != null && built.Contains(name) ? new Shader { name = name } : null;
 
         public static int PropertyToID(string name)
         {
