@@ -154,7 +154,7 @@ namespace UnityEngine
         {
             foreach (var body in Live<Rigidbody2D>()) body.Step(dt);
             var cols = Live<Collider2D>();
-            var now = new List<(Collider2D, Collider2D)>();
+            var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                 {
@@ -182,7 +182,7 @@ namespace UnityEngine
                     Send(a.gameObject, "OnTriggerExit2D", b);
                     Send(b.gameObject, "OnTriggerExit2D", a);
                 }
-            touching = new HashSet<(Collider2D, Collider2D)>(now);
+            touching = now;
         }
 
         static void Send(GameObject g, string message, object other)

@@ -126,7 +126,7 @@ namespace UnityEngine
         internal static readonly HashSet<string> built = new HashSet<string>();
 
         // Only a shader that the host declared as one of the build's is found.
-        public static Shader Find(string name) => name != null && built.Contains(name) ? new Shader { name = name } : null;
+        public static Shader Find(string name) => built.Contains(name) ? new Shader { name = name } : null;
 
         public static int PropertyToID(string name)
         {
