@@ -242,8 +242,8 @@ public class ExpMoveScript : MonoBehaviour, DamagedInterface
                 if (_bullet.GetComponent<Shotby>())
                 {
                     _bullet.GetComponent<Shotby>().ShotbyObject = this.gameObject;
+                    gameObject.GetComponent<Rigidbody2D>().velocity += new Vector2(transform.TransformDirection(Vector2.down).x * _bullet.GetComponent<Shotby>().Knockback, transform.TransformDirection(Vector2.down).y * _bullet.GetComponent<Shotby>().Knockback);
                 }
-                gameObject.GetComponent<Rigidbody2D>().velocity += new Vector2(transform.TransformDirection(Vector2.down).x * _bullet.GetComponent<Shotby>().Knockback, transform.TransformDirection(Vector2.down).y * _bullet.GetComponent<Shotby>().Knockback);
                 AlternativeBullet = null;
             }
         }
@@ -420,6 +420,7 @@ public class ExpMoveScript : MonoBehaviour, DamagedInterface
             // Example: 2 s and 8 flashes give one toggle every 0.25 s.
             yield return new WaitForSeconds(InvincibilityTime / NoOfFlashes);
         }
+        GetComponent<SpriteRenderer>().enabled = true;
         Invincible = false;
     }
 

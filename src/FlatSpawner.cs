@@ -52,10 +52,9 @@ public class FlatSpawner : MonoBehaviour {
     {
         foreach (Spawn sp in SpawnList)
         {
-            // Random.Range with ints excludes the upper bound and is re-rolled on every loop test,
-            // so the number of attempts varies and never reaches MaxSpawn; a MaxSpawn of 1 gives
-            // no attempts at all.
-            for (int i = 0; i < Random.Range(1, sp.MaxSpawn); i++)
+            // The number of attempts is rolled once, from 1 to MaxSpawn (Random.Range with ints
+            // excludes the upper bound).
+            for (int i = 0, tries = Random.Range(1, sp.MaxSpawn + 1); i < tries; i++)
             {
                 float FloatSpawn = Random.value;
                 if (FloatSpawn <= sp.ChanceToSpawn)

@@ -221,9 +221,9 @@ public class Teddy : MonoBehaviour
                         else
                             intToParse += thought[i2].ToString();
                     }
-                    // The text between the two "ô" is read as seconds; realtime waiting keeps
-                    // pauses running when timeScale is 0. A non-number throws here.
-                    yield return new WaitForSecondsRealtime(float.Parse(intToParse));
+                    // The text between the two "ô" is read as seconds, with a "." on any locale;
+                    // realtime waiting keeps pauses running when timeScale is 0. A non-number throws here.
+                    yield return new WaitForSecondsRealtime(float.Parse(intToParse, System.Globalization.CultureInfo.InvariantCulture));
                     continue;
                 case "§":
                     string takeoutSkip = string.Empty;

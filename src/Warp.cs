@@ -71,10 +71,10 @@ public class Warp : MonoBehaviour
         else
         {
             // If the target is blocked, the ship is put at the first collider along its up
-            // direction and explodes.
+            // direction, or at the target when the ray passes beside the blocker, and explodes.
             RaycastHit2D GotHit = Physics2D.Raycast(GetComponent<Shotby>().ShotbyObject.transform.position, GetComponent<Shotby>().ShotbyObject.transform.TransformDirection(Vector3.up), Mathf.Infinity);
             Debug.DrawRay(GetComponent<Shotby>().ShotbyObject.transform.position, GetComponent<Shotby>().ShotbyObject.transform.TransformDirection(Vector3.up), Color.red, 5);
-            GetComponent<Shotby>().ShotbyObject.transform.position = GotHit.point;
+            GetComponent<Shotby>().ShotbyObject.transform.position = GotHit ? (Vector3)GotHit.point : StartPos;
             GetComponent<Shotby>().ShotbyObject.GetComponent<ExpMoveScript>().Boom();
         }
 

@@ -182,19 +182,21 @@ public class LevelObjectsTests : EngineTest
         var item = Host.Prefab("Spawned");
         item.AddComponent<CircleCollider2D>();
         var spawn = new FlatSpawner.Spawn { SpawnedObject = item, ChanceToSpawn = 1, MaxSpawn = 3, BoundingSphere = 0.5f };
+        var lone = new FlatSpawner.Spawn { SpawnedObject = Host.Prefab("Lone"), ChanceToSpawn = 1, MaxSpawn = 2 };
         var spawner = Make<FlatSpawner>(f =>
         {
             f.X = 3;
             f.Y = 2;
             f.SpawnInterval = 1;
-            f.SpawnChance = new List<FlatSpawner.Spawn> { spawn };
+            f.SpawnChance = new List<FlatSpawner.Spawn> { lone, spawn };
         });
         Host.Frame();
         int first = All("Spawned(Clone)").Count;
-        Assert.InRange(first, 1, 2);
+        Assert.InRange(first, 1, 3);
         Run(3);
         var spawned = All("Spawned(Clone)");
         Assert.True(spawned.Count > first + 1);
+        Assert.True(All("Lone(Clone)").Count > 4);
         foreach (var s in spawned)
         {
             Assert.InRange(s.transform.position.x, -3, 3);

@@ -69,6 +69,7 @@ public class RoundTests : RoundTest
         round.P1.Active = false;
         var p2 = round.P2;
         p2.Ammo = 1;
+        p2.NoOfFlashes = 5;
         p2.Hit();
         Assert.True(p2.Inferior && Plays(p2, "Small"));
         Assert.Equal(3, p2.Ammo);

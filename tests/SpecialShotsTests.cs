@@ -47,6 +47,9 @@ public class SpecialShotsTests : RoundTest
     {
         Fight();
         Stop(round.P1);
+        Fire(round.P1, Host.Prefab("Plain"));
+        Assert.Null(round.P1.AlternativeBullet);
+        Host.Frame();
         int ammo = round.P1.Ammo;
         var shot = Fire(round.P1, Bouncy(5));
         Assert.Equal(-1, round.P1.GetComponent<Rigidbody2D>().velocity.x, 1);
@@ -222,6 +225,16 @@ public class SpecialShotsTests : RoundTest
         Run(0.6f);
         Assert.Equal(round.P2.transform.position.x - 0.3f, round.P1.transform.position.x, 2);
         Assert.True(round.P1.Inferior);
+
+        Transform p2 = round.P2.transform;
+        var rock = new GameObject("Rock").AddComponent<CircleCollider2D>();
+        rock.radius = 0.3f;
+        rock.transform.position = p2.position + p2.TransformDirection(new Vector3(0.6f, 2));
+        Vector3 target = p2.position + p2.TransformDirection(Vector3.up) * 2;
+        Fire(round.P2, prefab);
+        Run(0.6f);
+        Assert.Equal(target, p2.position);
+        Assert.True(round.P2.Inferior);
     }
 
     GameObject RedMatter(float spawnSing, float lifetime)

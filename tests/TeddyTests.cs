@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -25,6 +26,9 @@ public class TeddyTests : EngineTest
     [Fact]
     public void TeddyTypesItsMarkupTapsCompleteAndAdvanceSkipJumpsAndTheEndIsStored()
     {
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        CultureInfo.CurrentCulture = comma;
         var ted = NewTeddy("/H Hi<b>+ there!§2§", "_0_Hologram ô0.5ô shown", "Bye");
         Host.Frame();
         Assert.Equal("H", ted.tedsTalk.text);
@@ -40,7 +44,7 @@ public class TeddyTests : EngineTest
         Host.Frame();
         Assert.True(ted.tedsHologram.enabled);
         Assert.Same(ted.tedsArsenal[0], ted.tedsHologram.sprite);
-        Tap();
+        Run(1);
         Assert.Equal("Hologram  shown", ted.tedsTalk.text);
 
         ted.Skip();
@@ -52,6 +56,7 @@ public class TeddyTests : EngineTest
         Assert.Equal(1, PlayerPrefs.GetInt("Tutorial", 0));
 
         Assert.False(NewTeddy("Again").gameObject.activeSelf);
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
     }
 
     [Fact]
