@@ -68,7 +68,10 @@ public class Drone : MonoBehaviour, DamagedInterface {
 
     public void SelfDestruct()
     {
-        // Gives control back to the ship before the drone is removed.
+        // Gives control back to the ship before the drone is removed, once, though a collision
+        // and a Hit can both end the drone in one step.
+        if (!enabled) return;
+        enabled = false;
         Ship.Active = true;
         Instantiate(Explosion, transform.position, transform.rotation);
         Destroy(gameObject);

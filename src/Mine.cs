@@ -38,9 +38,9 @@ public class Mine : MonoBehaviour, DamagedInterface {
     {
         if (collision.gameObject.GetComponent<ExpMoveScript>())
         {
-            // Only the Idle state can trigger, so later contacts during the Triggered animation do
-            // not start more explosions.
-            if (GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Idle") && collision.gameObject != GetComponent<Shotby>().ShotbyObject)
+            // Only the Idle state can trigger, and only before Exploding is set, so later contacts
+            // do not start more explosions.
+            if (GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Idle") && !Exploding && collision.gameObject != GetComponent<Shotby>().ShotbyObject)
             {
                 StartCoroutine(nameof(Explosion));
             }
@@ -60,7 +60,7 @@ public class Mine : MonoBehaviour, DamagedInterface {
     {
         if (collision.gameObject.GetComponent<ExpMoveScript>())
         {
-            if (GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Idle") && collision.gameObject != GetComponent<Shotby>().ShotbyObject)
+            if (GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Idle") && !Exploding && collision.gameObject != GetComponent<Shotby>().ShotbyObject)
             {
                 StartCoroutine(nameof(Explosion));
             }        

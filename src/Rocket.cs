@@ -105,8 +105,8 @@ public class Rocket : MonoBehaviour
     {
 
             // Targets whichever player is nearer at activation and keeps it; a destroyed player
-            // here throws, and ties go to P1.
-            if (Vector3.Distance(P1.transform.position, gameObject.transform.position) > Vector3.Distance(P2.transform.position, gameObject.transform.position))
+            // is passed over, and ties go to P1.
+            if (P1 == null || P2 != null && Vector3.Distance(P1.transform.position, gameObject.transform.position) > Vector3.Distance(P2.transform.position, gameObject.transform.position))
             {
                 ClosestOne = P2;
             }
