@@ -52,7 +52,7 @@ public class PauseScreen : MonoBehaviour {
         {
             Advertisement.Show("video", new ShowOptions
             {
-                resultCallback = Re
+                resultCallback = RealStart
             });
         }
         else
@@ -61,7 +61,7 @@ public class PauseScreen : MonoBehaviour {
         }
     }
 
-    void Re(ShowResult res)
+    void RealStart(ShowResult result)
     {
         ScoreCounter.StartPvpLevel();
     }

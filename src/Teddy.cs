@@ -99,7 +99,7 @@ public class Teddy : MonoBehaviour
                 // "<...+" copies everything up to "+" as one block, including the "<" itself, so
                 // rich-text tags appear whole instead of half-typed.
                 case "<":
-                    string str1 = string.Empty;
+                    string takeout = string.Empty;
                     for (int i2 = i; i2 < thought.Length; i2++)
                     {
                         if (thought[i2].ToString() == "+")
@@ -108,14 +108,14 @@ public class Teddy : MonoBehaviour
                             break;
                         }
                         else
-                            str1 += thought[i2].ToString();
+                            takeout += thought[i2].ToString();
                     }
-                    tedsTalk.text += str1;
+                    tedsTalk.text += takeout;
                     continue;
                 // "§n§" stores n as the line index for Skip() and shows the skip button; a
                 // non-number hides it.
                 case "§":
-                    string str2 = string.Empty;
+                    string takeoutSkip = string.Empty;
                     for (int i2 = i + 1; i2 < thought.Length; i2++)
                     {
                         if (thought[i2].ToString() == "§")
@@ -124,16 +124,16 @@ public class Teddy : MonoBehaviour
                             break;
                         }
                         else
-                            str2 += thought[i2].ToString();
+                            takeoutSkip += thought[i2].ToString();
                     }
-                    if (int.TryParse(str2, out skipVar))
+                    if (int.TryParse(takeoutSkip, out skipVar))
                         skipTalk.gameObject.SetActive(true);
                     else
                         skipTalk.gameObject.SetActive(false);
                     continue;
                 // "_n_" shows tedsArsenal[n] on the hologram; a non-number hides the hologram.
                 case "_":
-                    string str3 = string.Empty;
+                    string holo = string.Empty;
                     for (int i2 = i + 1; i2 < thought.Length; i2++)
                     {
                         if (thought[i2].ToString() == "_")
@@ -142,10 +142,10 @@ public class Teddy : MonoBehaviour
                             break;
                         }
                         else
-                            str3 += thought[i2].ToString();
+                            holo += thought[i2].ToString();
                     }
                     int parseInt;
-                    if(int.TryParse(str3, out parseInt))
+                    if(int.TryParse(holo, out parseInt))
                     {
                         tedsHologram.enabled = true;
                         tedsHologram.sprite = tedsArsenal[parseInt];
