@@ -14,7 +14,7 @@ public class BletScript : MonoBehaviour
         // spawns inside. SpawnedBy must be set before Start runs.
         Ignore = true;
         Invoke("Activata", 1f);
-        Physics2D.IgnoreCollision(SpawnedBy.GetComponent<Collider2D>(), GetComponent(typeof(Collider2D)) as Collider2D, true); ;
+        Physics2D.IgnoreCollision(SpawnedBy.GetComponent<Collider2D>(), GetComponent<Collider2D>(), true);
     }
 
     // Update is called once per frame
@@ -23,7 +23,7 @@ public class BletScript : MonoBehaviour
 
         if (Ignore == false)
         {
-            Physics2D.IgnoreCollision(SpawnedBy.GetComponent<Collider2D>(), GetComponent(typeof(Collider2D)) as Collider2D, false);
+            Physics2D.IgnoreCollision(SpawnedBy.GetComponent<Collider2D>(), GetComponent<Collider2D>(), false);
         }
 
         // Keeps the direction of travel but forces the speed back to MaitainSpeed every frame.
@@ -52,7 +52,7 @@ public class BletScript : MonoBehaviour
             {
                 // Touching the shooter during the grace second only refreshes the collision
                 // ignore.
-                Physics2D.IgnoreCollision(SpawnedBy.GetComponent<Collider2D>(), GetComponent(typeof(Collider2D)) as Collider2D); ;
+                Physics2D.IgnoreCollision(SpawnedBy.GetComponent<Collider2D>(), GetComponent<Collider2D>());
             }
             else
             {

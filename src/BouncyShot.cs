@@ -27,7 +27,6 @@ public class BouncyShot : MonoBehaviour
             {
                 dam.Hit();
             }
-            dam = null;
             --Bounces;
 
         }
@@ -38,7 +37,6 @@ public class BouncyShot : MonoBehaviour
             {
                 dam.Hit();
             }
-            dam = null;
             GetComponent<SpriteRenderer>().enabled = false;
             GetComponent<Collider2D>().enabled = false;
             // Shotby would turn the collider back on.

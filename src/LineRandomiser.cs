@@ -29,9 +29,8 @@ public class LineRandomiser : MonoBehaviour
         for (int i = 0; i < LR.positionCount; i++)
         {
             LR.SetPosition(i, new Vector3(UnityEngine.Random.Range(-maxX, maxX), UnityEngine.Random.Range(-maxY, maxY)));
-            string oldArr = arr;
             // The text lists the x and y of every point generated so far.
-            arr = oldArr + LR.GetPosition(i).x.ToString() + "   " + LR.GetPosition(i).y.ToString() + "   ";
+            arr += LR.GetPosition(i).x.ToString() + "   " + LR.GetPosition(i).y.ToString() + "   ";
             output.text = arr;
         }
 
